@@ -1,0 +1,10 @@
+using UnityEngine;
+
+namespace TowerRunner
+{
+    [CreateAssetMenu]
+    public class RubinTypeAsset : SegmentTypeAsset
+    {
+        
+    }
+}
