@@ -1,4 +1,4 @@
-using TowerRunner.Groups;
+using static TowerRunner.Groups;
 using Unity.Entities;
 using Object = UnityEngine.Object;
 

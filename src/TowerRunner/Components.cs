@@ -61,6 +61,14 @@ namespace TowerRunner
         public int Value;
     }
 
+    public static class SpikeState
+    {
+        public const int Show = 0;
+        public const int WaitingToHide = 1;
+        public const int Hide = 2;
+        public const int WaitingToShow = 3;
+    }
+
     public struct DynamicType : IComponentData
     {
         public int FirstType;
@@ -95,13 +103,6 @@ namespace TowerRunner
         public float Value;
     }
 
-    public enum PriceType
-    {
-        Money,
-        Level,
-        Ads,
-    }
-
     public struct Radius : IComponentData
     {
         public float Value;
@@ -121,6 +122,11 @@ namespace TowerRunner
 
     public struct SegmentType : IComponentData
     {
+        public const int SIMPLE = 0;
+        public const int FIRE = 1;
+        public const int AnimatedSpike = 3;
+        public const int Empty = 4;
+
         public int Type;
     }
 
@@ -156,6 +162,46 @@ namespace TowerRunner
     public struct ViewLink : IComponentData
     {
         public long Id;
+    }
+
+    public struct Player : IComponentData
+    {
+    }
+
+    public struct CameraMarker : IComponentData
+    {
+    }
+
+    public struct CharacterViewMarker : IComponentData
+    {
+    }
+
+    public struct Locked : IComponentData
+    {
+    }
+
+    public struct Die : IComponentData
+    {
+    }
+
+    public struct Ignore : IComponentData
+    {
+    }
+
+    public struct GameOver : IComponentData
+    {
+    }
+
+    public struct InFire : IComponentData
+    {
+    }
+
+    public struct ContinueLevel : IComponentData
+    {
+    }
+
+    public struct FirstClick : IComponentData
+    {
     }
 
     /// <summary>

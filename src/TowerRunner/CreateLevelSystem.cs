@@ -1,5 +1,5 @@
 using System.Linq;
-using TowerRunner.Groups;
+using static TowerRunner.Groups;
 using Unity.Collections;
 using Unity.Entities;
 
