@@ -65,6 +65,7 @@ namespace Tests
 
             Do("wait 0.2");
             Assert.Equal(2.4f - 1, Get<VerticalSpeed>(Player).Value, 3);
+            Assert.True((ViewCache.CharacterView.transform.rotation * Vector3.up - Vector3.up).magnitude > 1);
         }
 
         [Fact]
