@@ -31,11 +31,19 @@ namespace TowerRunner
         public float DelayBeforeNext;
     }
     
+    public struct CameraMarker : IComponentData
+    {
+    }
+
     public struct ChangeSegmentType : IComponentData
     {
         public int Type;
     }
     
+    public struct CharacterViewMarker : IComponentData
+    {
+    }
+
     /// <summary>
     /// Not an IComponentData, so it cannot be attached to an entity as component data.
     /// </summary>
@@ -44,6 +52,10 @@ namespace TowerRunner
         public int FloorSize;
         public int SegmentSize;
         public int Id;
+    }
+
+    public struct ContinueLevel : IComponentData
+    {
     }
 
     public struct CreateLevel : IComponentData
@@ -61,12 +73,8 @@ namespace TowerRunner
         public int Value;
     }
 
-    public static class SpikeState
+    public struct Die : IComponentData
     {
-        public const int Show = 0;
-        public const int WaitingToHide = 1;
-        public const int Hide = 2;
-        public const int WaitingToShow = 3;
     }
 
     public struct DynamicType : IComponentData
@@ -82,10 +90,26 @@ namespace TowerRunner
         public float Value;
     }
 
+    public struct FirstClick : IComponentData
+    {
+    }
+
     public struct FloorMovementBounds : IComponentData
     {
         public float MinFloor;
         public float MaxFloor;
+    }
+
+    public struct GameOver : IComponentData
+    {
+    }
+
+    public struct Ignore : IComponentData
+    {
+    }
+
+    public struct InFire : IComponentData
+    {
     }
 
     public struct LevelData : IComponentData
@@ -96,6 +120,14 @@ namespace TowerRunner
         public int PerRubin;
         public float FloorStart;
         public int Sides;
+    }
+
+    public struct Locked : IComponentData
+    {
+    }
+
+    public struct Player : IComponentData
+    {
     }
 
     public struct PlayerRotation : IComponentData
@@ -148,6 +180,14 @@ namespace TowerRunner
         public float3 OriginalPosition;
     }
 
+    public static class SpikeState
+    {
+        public const int Show = 0;
+        public const int WaitingToHide = 1;
+        public const int Hide = 2;
+        public const int WaitingToShow = 3;
+    }
+
     public struct TowerCoordinates : IComponentData
     {
         public float Angle;
@@ -162,46 +202,6 @@ namespace TowerRunner
     public struct ViewLink : IComponentData
     {
         public long Id;
-    }
-
-    public struct Player : IComponentData
-    {
-    }
-
-    public struct CameraMarker : IComponentData
-    {
-    }
-
-    public struct CharacterViewMarker : IComponentData
-    {
-    }
-
-    public struct Locked : IComponentData
-    {
-    }
-
-    public struct Die : IComponentData
-    {
-    }
-
-    public struct Ignore : IComponentData
-    {
-    }
-
-    public struct GameOver : IComponentData
-    {
-    }
-
-    public struct InFire : IComponentData
-    {
-    }
-
-    public struct ContinueLevel : IComponentData
-    {
-    }
-
-    public struct FirstClick : IComponentData
-    {
     }
 
     /// <summary>
