@@ -10,7 +10,6 @@ namespace UniRx
 {
     public struct Unit
     {
-        public static readonly Unit Default = default;
     }
 
     public static class Disposable

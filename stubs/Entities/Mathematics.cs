@@ -20,7 +20,6 @@ namespace Unity.Mathematics
         public static implicit operator Vector3(float3 v) => new Vector3(v.x, v.y, v.z);
         public static implicit operator float3(Vector3 v) => new float3(v.x, v.y, v.z);
         public static float3 operator +(float3 a, float3 b) => new float3(a.x + b.x, a.y + b.y, a.z + b.z);
-        public static float3 operator -(float3 a, float3 b) => new float3(a.x - b.x, a.y - b.y, a.z - b.z);
         public static float3 operator *(float3 a, float d) => new float3(a.x * d, a.y * d, a.z * d);
         public override string ToString() => ((Vector3)this).ToString();
     }

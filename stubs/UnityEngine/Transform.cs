@@ -18,10 +18,6 @@ namespace UnityEngine
             set => SetParent(value);
         }
 
-        public int childCount => children.Count;
-
-        public Transform GetChild(int index) => children[index];
-
         public void SetParent(Transform parent, bool worldPositionStays = true)
         {
             var position = this.position;
