@@ -34,16 +34,17 @@ namespace UniRx
     /// <summary>The main-thread queue: work for a later frame, run by the frame loop.</summary>
     internal static class MainThread
     {
-        private static List<(int frame, float time, Action action)> _queue = new List<(int, float, Action)>();
+        private static readonly List<(int frame, float time, Action action)> Queue = new List<(int, float, Action)>();
         private static List<Action> _due = new List<Action>();
 
         internal static void Post(Action action, int frames = 1, float seconds = 0) =>
-            _queue.Add((Time.frameCount + frames, Time.time + seconds, action));
+            Queue.Add((Time.frameCount + frames, Time.time + seconds, action));
 
         internal static void BeginFrame()
         {
-            _due = _queue.Where(q => q.frame <= Time.frameCount && q.time <= Time.time + 1e-4f).Select(q => q.action).ToList();
-            _queue = _queue.Where(q => !(q.frame <= Time.frameCount && q.time <= Time.time + 1e-4f)).ToList();
+            bool Due((int frame, float time, Action action) q) => q.frame <= Time.frameCount && q.time <= Time.time + 1e-4f;
+            _due = Queue.Where(Due).Select(q => q.action).ToList();
+            Queue.RemoveAll(Due);
         }
 
         internal static void Run()
@@ -54,7 +55,7 @@ namespace UniRx
 
         internal static void Clear()
         {
-            _queue.Clear();
+            Queue.Clear();
             _due.Clear();
         }
     }

@@ -121,14 +121,11 @@ namespace Unity.Entities
             _entities[entity.Index][typeof(T)] = componentData;
         }
 
-        public void AddComponentData<T>(Entity entity, T componentData) where T : struct, IComponentData =>
-            AddComponent(entity, typeof(T), componentData);
-
-        internal void AddComponent(Entity entity, Type type, object value)
+        public void AddComponentData<T>(Entity entity, T componentData) where T : struct, IComponentData
         {
             var components = Components(entity);
-            if (components.ContainsKey(type)) throw new ArgumentException($"{entity} already has {type.Name}");
-            components[type] = value;
+            if (components.ContainsKey(typeof(T))) throw new ArgumentException($"{entity} already has {typeof(T).Name}");
+            components[typeof(T)] = componentData;
         }
 
         public void RemoveComponent<T>(Entity entity) => RemoveComponent(entity, typeof(T));
@@ -218,6 +215,7 @@ namespace Unity.Entities
             public FieldInfo Field;
             public Type[] All;
             public Type[] None;
+            public FieldInfo[] Members;
         }
 
         private List<Group> _groups;
@@ -235,12 +233,14 @@ namespace Unity.Entities
             foreach (var field in type.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
             {
                 if (!field.IsDefined(typeof(InjectAttribute))) continue;
-                var members = field.FieldType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Select(f => f.FieldType).Where(t => t.IsGenericType).ToList();
+                var members = field.FieldType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                var generic = members.Select(f => f.FieldType).Where(t => t.IsGenericType).ToList();
                 _groups.Add(new Group
                 {
                     Field = field,
-                    All = members.Where(t => t.GetGenericTypeDefinition() == typeof(ComponentDataArray<>)).Select(t => t.GetGenericArguments()[0]).ToArray(),
-                    None = members.Where(t => t.GetGenericTypeDefinition() == typeof(SubtractiveComponent<>)).Select(t => t.GetGenericArguments()[0]).ToArray()
+                    Members = members,
+                    All = generic.Where(t => t.GetGenericTypeDefinition() == typeof(ComponentDataArray<>)).Select(t => t.GetGenericArguments()[0]).ToArray(),
+                    None = generic.Where(t => t.GetGenericTypeDefinition() == typeof(SubtractiveComponent<>)).Select(t => t.GetGenericArguments()[0]).ToArray()
                 });
             }
         }
@@ -255,7 +255,7 @@ namespace Unity.Entities
                 var entities = EntityManager.Query(group.All, group.None);
                 any |= entities.Length > 0;
                 var value = Activator.CreateInstance(group.Field.FieldType);
-                foreach (var member in group.Field.FieldType.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+                foreach (var member in group.Members)
                 {
                     var type = member.FieldType;
                     if (type == typeof(EntityArray)) member.SetValue(value, new EntityArray(entities));
