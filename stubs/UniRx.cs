@@ -66,7 +66,39 @@ namespace UniRx
         {
             private readonly Func<IObserver<T>, IDisposable> _subscribe;
             public AnonymousObservable(Func<IObserver<T>, IDisposable> subscribe) => _subscribe = subscribe;
-            public IDisposable Subscribe(IObserver<T> observer) => _subscribe(observer);
+
+            /// <summary>As in Rx, OnCompleted or OnError ends the sequence: the subscription is
+            /// disposed and later notifications are dropped.</summary>
+            public IDisposable Subscribe(IObserver<T> observer)
+            {
+                var stopped = false;
+                IDisposable subscription = null;
+                void Stop(Action notify)
+                {
+                    if (stopped) return;
+                    stopped = true;
+                    try
+                    {
+                        notify();
+                    }
+                    finally
+                    {
+                        subscription?.Dispose();
+                    }
+                }
+
+                var inner = _subscribe(new AnonymousObserver<T>(
+                    v => { if (!stopped) observer.OnNext(v); },
+                    e => Stop(() => observer.OnError(e)),
+                    () => Stop(observer.OnCompleted)));
+                subscription = Disposable.Create(() =>
+                {
+                    stopped = true;
+                    inner.Dispose();
+                });
+                if (stopped) subscription.Dispose();
+                return subscription;
+            }
         }
 
         internal sealed class AnonymousObserver<T> : IObserver<T>

@@ -132,6 +132,11 @@ namespace Tests
             var floor = Get<TowerCoordinates>(Player).Floor;
             Do("tap", "wait 0.2");
             Assert.True(Get<TowerCoordinates>(Player).Floor > floor);
+
+            Do("wait 2.3", "click Continue", "wait 0.1");
+            Assert.Empty(With<Locked>());
+            Assert.Equal(2, Count("subscribe reward watched: True"));
+            Assert.DoesNotContain("exception", Output.ToString());
         }
 
         [Fact]
@@ -180,7 +185,7 @@ namespace Tests
             Assert.Contains("skin: Ruby (30 <sprite=0>)", Host.Show());
             Assert.Contains("skin: Runner [selected]", Host.Show());
 
-            Do("click SkinButton 1");
+            Do("click SkinButton 1", "click No", "click SkinButton 1");
             Assert.Contains("popup: Do you want to buy skin Ruby for 30", Host.Show());
             Do("click Yes");
             Assert.Equal(20, StaticData.Rubins);

@@ -57,8 +57,9 @@ namespace Tests
         [Fact]
         public void Dynamic_segment_switches_type_after_each_time_and_drops_its_view()
         {
+            var view = new GameObject("Spike");
             var entity = Create(new DynamicType { FirstType = 1, SecondType = 2, FirstTime = 0.04f, SecondTime = 0.1f },
-                new DynamicTypeTime(), new SegmentType { Type = 1 }, new ViewLink { Id = ViewCache.CreateFromInstance(new GameObject("Spike")) });
+                new DynamicTypeTime(), new SegmentType { Type = 1 }, new ViewLink { Id = ViewCache.CreateFromInstance(view) });
             var types = new List<int>();
             for (var i = 0; i < 10; i++)
             {
@@ -70,6 +71,8 @@ namespace Tests
             Assert.Equal(new[] { 1, 1, 2, 2, 2, 2, 2, 2 }, types.Take(8));
             Assert.Equal(1, types[9]);
             Assert.False(Entities.HasComponent<ViewLink>(entity));
+            EngineHost.Frame();
+            Assert.False(view);
         }
 
         [Fact]

@@ -25,9 +25,8 @@ namespace TowerRunner
                     : -1;
                 if (viewId != -1)
                 {
-                    // Strips SpikeView from the cached instance and drops the link, so the entity
-                    // no longer points at that view.
-                    Object.Destroy(ViewCache.ViewInstances[viewId].GetComponent<SpikeView>());
+                    // Destroys the old view and drops the link, so a view of the new type is made.
+                    Object.Destroy(ViewCache.ViewInstances[viewId].gameObject);
                     var commandBuffer = PostUpdateCommands;
                     commandBuffer.RemoveComponent<ViewLink>(type);
                 }

@@ -332,10 +332,21 @@ namespace Unity.Entities
 
         public T GetExistingManager<T>() where T : ScriptBehaviourManager => _managers.TryGetValue(typeof(T), out var m) ? (T)m : null;
 
-        /// <summary>Each system once, in order; the engine's frame loop calls this.</summary>
+        /// <summary>Each system once, in order; the engine's frame loop calls this. As in the engine,
+        /// a system's exception is logged and the next system runs.</summary>
         public void Update()
         {
-            foreach (var system in _systems) system.Update();
+            foreach (var system in _systems)
+            {
+                try
+                {
+                    system.Update();
+                }
+                catch (Exception exception)
+                {
+                    UnityEngine.Debug.LogException(exception);
+                }
+            }
         }
     }
 }
