@@ -134,20 +134,13 @@ namespace UniRx
             return Disposable.Empty;
         });
 
-        /// <summary>Each notification is passed on after the given frames and game seconds.</summary>
+        /// <summary>Each notification is passed on after the given frames and game seconds;
+        /// Create drops those that come due after the subscription is disposed.</summary>
         private static IObservable<T> Later<T>(IObservable<T> source, int frames, float seconds = 0) => Create<T>(o =>
-        {
-            var live = true;
-            var subscription = source.Subscribe(new AnonymousObserver<T>(
-                v => MainThread.Post(() => { if (live) o.OnNext(v); }, frames, seconds),
-                e => MainThread.Post(() => { if (live) o.OnError(e); }, frames, seconds),
-                () => MainThread.Post(() => { if (live) o.OnCompleted(); }, frames, seconds)));
-            return Disposable.Create(() =>
-            {
-                live = false;
-                subscription.Dispose();
-            });
-        });
+            source.Subscribe(new AnonymousObserver<T>(
+                v => MainThread.Post(() => o.OnNext(v), frames, seconds),
+                e => MainThread.Post(() => o.OnError(e), frames, seconds),
+                () => MainThread.Post(o.OnCompleted, frames, seconds))));
 
         public static IObservable<T> ObserveOnMainThread<T>(this IObservable<T> source) => Later(source, 1);
 
