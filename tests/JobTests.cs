@@ -86,6 +86,12 @@ namespace Tests
             Assert.Equal(bounds.CurrentMin * 1.1f, StaticData.Views.Lava.transform.position.y, 3);
             Assert.InRange(StaticData.Description.CameraPosition.position.y - (bounds.CurrentMin + bounds.CurrentMax) / 2 * 1.1f, -0.05f, 0.05f);
             Assert.InRange(StaticData.UI.GameHUD.Progress.value, 0.5f, 0.99f);
+
+            var camera = With<CameraMarker>().Single();
+            var floor = Get<TowerCoordinates>(camera).Floor;
+            Entities.SetComponentData(With<SegmentBounds>().Single(), new SegmentBounds { CurrentMin = floor + 4, CurrentMax = floor + 6 });
+            Update<CameraFollowSystem>();
+            Assert.Equal(floor + Time.deltaTime * StaticData.Description.CameraSpeed, Get<TowerCoordinates>(camera).Floor, 4);
         }
 
         [Fact]

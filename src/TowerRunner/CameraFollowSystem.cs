@@ -24,10 +24,6 @@ namespace TowerRunner
 
                 var cameraCoordinates = Camera.Coordinates[0];
                 cameraCoordinates.Angle = ActivePlayer.TowerCoordinates[0].Angle;
-                // Snapping to Middle first leaves MoveTowards with no distance, so the camera
-                // follows height at once and CameraSpeed has no effect.
-                cameraCoordinates.Floor = Bounds.Middle;
-
                 cameraCoordinates.Floor = Mathf.MoveTowards(cameraCoordinates.Floor, Bounds.Middle, deltaTime * StaticData.Description.CameraSpeed);
 
                 Camera.Coordinates[0] = cameraCoordinates;

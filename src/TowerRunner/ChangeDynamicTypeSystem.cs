@@ -26,7 +26,7 @@ namespace TowerRunner
                 if (time2 >= switchTime)
                 {
                     var nextType = dynamic.FirstType == currentType ? dynamic.SecondType : dynamic.FirstType;
-                    time2 = switchTime - time2;
+                    time2 -= switchTime;
                     // The add is deferred because a structural change during iteration would
                     // invalidate the injected group arrays.
                     var commandBuffer = PostUpdateCommands;

@@ -35,7 +35,7 @@ namespace TowerRunner
             if (!pause)
             {
                 // A true result requests a continue. A false result plays the error sound and goes
-                // to the restart screen. An error is only logged.
+                // to the restart screen. An error is logged and goes to the restart screen too.
                 StaticData.AdManager.ShowRewardedVideo().Subscribe(
                     result =>
                     {
@@ -50,7 +50,7 @@ namespace TowerRunner
                             SoundManager.Instance.Error();
                         }
                     },
-                    e => { Debug.LogException(e); });
+                    e => { Debug.LogException(e); OnRewardedFailed(); });
 
 
                 // Set after Subscribe returns, so a result delivered synchronously is handled

@@ -21,7 +21,7 @@ namespace TowerRunner
             commandBuffer
                 .SetComponent(new SegmentType
                 {
-                    Type = FirstType.Id
+                    Type = FirstType == null ? 0 : FirstType.Id
                 });
             commandBuffer
                 .AddComponent(new DynamicType

@@ -56,7 +56,11 @@ namespace TowerRunner
 
 						var trail = view.TrailRenderer;
 						// Trail points are in world space, so they must shift with the tower or
-						// the trail would stretch. Only the first 30 points are read.
+						// the trail would stretch. The buffer grows to hold every point.
+						if (_positions.Length < trail.positionCount)
+						{
+							_positions = new Vector3[trail.positionCount];
+						}
 						var count = trail.GetPositions(_positions);
 						for (int k = 0; k < count; k++)
 						{

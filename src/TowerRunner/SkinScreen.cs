@@ -137,6 +137,7 @@ namespace TowerRunner
                                 if (status.Amount <= 0)
                                 {
                                     StaticData.SkinProgressData.Buy(skinView.Skin);
+                                    skinView.SetNormal();
                                 }
                                 else
                                 {

@@ -95,6 +95,8 @@ namespace UnityEngine
             if (_points.Count == 0 || _points[_points.Count - 1].position != transform.position) _points.Add((transform.position, Time.time));
         }
 
+        public int positionCount => _points.Count;
+
         public int GetPositions(Vector3[] positions)
         {
             var count = Math.Min(positions.Length, _points.Count);
